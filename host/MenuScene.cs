@@ -109,6 +109,7 @@ public static partial class Scenes
         menu.languages = new[] { "English", "Turkish", "Ukrainian", "Russian", "Arabic", "German", "Chinese", "Hindi", "Spanish", "Japanese", "French", "Italian", "Portuguese" };
         menu.flags = Sprites(menu.languages.Select(l => "flag-" + l).ToArray());
         Btn("LanguageOkay", languages, "Okay", menu.LanguageConfirmation, Close(languages));
+        Btn("CloseLanguages", languages, "Close", Close(languages));
 
         menu.Store_AccessoryBtn = Btn("StoreAccessoryTab", store, "Accessory", menu.Store_AccessoryBtnClicked);
         menu.Store_DiamondBtn = Btn("StoreDiamondTab", store, "Diamond", menu.Store_DiamondBtnClicked);

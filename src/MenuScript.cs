@@ -103,14 +103,13 @@ public class MenuScript : MonoBehaviour
         {
             ContinueBtn_energyPopup.interactable = true;
         }
-        // Converts coins to diamonds at 100 coins per diamond, once per menu load. Only one
-        // diamond is granted even if there are 200 or more coins, because the remainder keeps only
-        // coins % 100. For example, 250 coins becomes 50 coins and +1 diamond.
+        // Converts coins to diamonds at 100 coins per diamond, once per menu load, and keeps the
+        // remainder. For example, 250 coins becomes 50 coins and +2 diamonds.
         if (ObscuredPrefs.GetInt("GameTotalCoins") >= 100)
         {
-            ObscuredPrefs.SetInt("GameTotalCoins", ObscuredPrefs.GetInt("GameTotalCoins") % 100);
             int p = ObscuredPrefs.GetInt("GameTotalDiamonds");
-            p++;
+            p += ObscuredPrefs.GetInt("GameTotalCoins") / 100;
+            ObscuredPrefs.SetInt("GameTotalCoins", ObscuredPrefs.GetInt("GameTotalCoins") % 100);
             ObscuredPrefs.SetInt("GameTotalDiamonds", p);
         }
         // Runs after the currency adjustments above so the coin and diamond labels show the
@@ -170,8 +169,8 @@ public class MenuScript : MonoBehaviour
 
         }
         // Opens levels 1 through LevelsCompleted + 1, meaning the next unplayed level is always
-        // playable. This needs LevelsCompleted < MapButtons.Count, or indexing goes out of range.
-        for (int i = 0; i < LevelsCompleted + 1; i++)
+        // playable, and no more than there are level buttons.
+        for (int i = 0; i < LevelsCompleted + 1 && i < MapButtons.Count; i++)
         {
             MapButtons[i].GetComponent<Image>().sprite = openedLevelSprite;
             MapButtons[i].transform.GetChild(0).gameObject.GetComponent<Text>().enabled = true;
@@ -262,6 +261,9 @@ public class MenuScript : MonoBehaviour
             VibrateBtns[0].gameObject.SetActive(false);
         }
         canVibrate = ObscuredPrefs.GetInt("CanVibrate", 1);
+        graphicsQuality = ObscuredPrefs.GetInt("GraphicsQuality");
+        selectedlanguage = ObscuredPrefs.GetInt("LanguageSelected", 1) - 1;
+        selectedimage = ObscuredPrefs.GetInt("SelectedImage", 0);
         if (PlayerPrefs.GetInt("IsFlowerPurchased") == 1)
         {
             // Each purchasable button's next sibling is its purchased-state replacement.
@@ -692,13 +694,11 @@ public class MenuScript : MonoBehaviour
     public void ApplySettings()
     {
         SoundFX.PlayOneShot(soundfxs[2]);
-        // graphicsQuality is only assigned in SetGraphicsQuality. Without a graphics choice this
-        // session, it holds the field's initial value.
+        // Without a graphics choice this visit, graphicsQuality holds the saved value.
         ObscuredPrefs.SetInt("GraphicsQuality", graphicsQuality);
         QualitySettings.SetQualityLevel(ObscuredPrefs.GetInt("GraphicsQuality"));
         ObscuredPrefs.SetInt("CanVibrate", canVibrate);
-        // Written under a different key from the one read in Start and SetPlayerprefs.
-        ObscuredPrefs.SetInt("Selectedlanguage", selectedlanguage);
+        ObscuredPrefs.SetInt("LanguageSelected", selectedlanguage + 1);
         PlayerPrefs.SetFloat("CurrentMusicVolume", MusicVolume.value);
         PlayerPrefs.SetFloat("CurrentSoundFXVolume", SoundVolume.value);
     }
