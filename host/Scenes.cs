@@ -15,6 +15,8 @@ public static partial class Scenes
     public static void Register()
     {
         SceneManager.SetBuilder(1, BuildMenu);
+        SceneManager.SetBuilder(2, BuildLevel);
+        SceneManager.SetBuilder(3, BuildLevel);
         levels ??= BuildLevelTable();
     }
 

@@ -196,12 +196,12 @@ public class LevelController : MonoBehaviour {
 			// An "UnderObstacles" object takes the second point of its set, at height 0.57.
 			if(ObstacleListArray[count].gameObject.tag == "UnderObstacles"){
 				GameObject Obstaclestoinstantiate = Instantiate(ObstacleListArray[count]);
+				Obstaclestoinstantiate.transform.position = new Vector3(spawnPointArray[spawnsets[j]+1].transform.position.x,0.57f,spawnPointArray[spawnsets[j]+1].transform.position.z);
+				Spawnlist[spawnsets[j]+1] = 1;
 				count++;
 				if(count+1 > ObstacleListArray.Length){
 					break;
 				}
-				Obstaclestoinstantiate.transform.position = new Vector3(spawnPointArray[spawnsets[j]+1].transform.position.x,0.57f,spawnPointArray[spawnsets[j]+1].transform.position.z);
-				Spawnlist[spawnsets[j]+1] = 1;
 			}
 			else{
 				// Random.Range(1,3) gives 1 or 2. With 1, a single obstacle goes on one of the
