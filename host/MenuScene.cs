@@ -22,7 +22,7 @@ public static partial class Scenes
         plugin.SoundFX = menu.SoundFX;
         plugin.soundfxs = new AudioClip("locked");
         plugin.soundfxs2 = new AudioClip("level");
-        menu.DiamondstoStart = 10;
+        menu.DiamondstoStart = 30;
         menu.CoinstoStart = 50;
         menu.soundfxs = Clips("purchase", "unlock", "button");
         menu.BlueButton = new Sprite("blue");

@@ -89,7 +89,7 @@ public class LevelTests : Play
         Assert.False(Active("TimeOverPopup"));
         RunUntil(() => Active("TimeOverPopup"), 0.2f);
         GameHost.Click("Continue");
-        Assert.Equal(8, Diamonds);
+        Assert.Equal(28, Diamonds);
         Assert.False(Runner.StopRunning || Active("TimeOverPopup"));
         Assert.Equal(20, Level.MapTime);
         RunUntil(() => Active("LostPopup"), 23);

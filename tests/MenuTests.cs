@@ -22,10 +22,10 @@ public class MenuTests : Play
     {
         Assert.True(Active("OnBoarding"));
         Assert.Equal(5, EnergySuiteManager.GetAmount(TimeValue.Life));
-        Assert.Equal((10, 50), (Diamonds, Coins));
+        Assert.Equal((30, 50), (Diamonds, Coins));
         Assert.Equal((0, 0, 0, 0), (PlayerPrefs.GetInt("LevelsCompleted"), PlayerPrefs.GetInt("IsGlassesPurchased"), PlayerPrefs.GetInt("IsHatPurchased"), PlayerPrefs.GetInt("AddedTimeTotal")));
         Assert.Equal(1, QualitySettings.GetQualityLevel());
-        Assert.Contains("Diamonds \"10\"", GameHost.Show("TopBar"));
+        Assert.Contains("Diamonds \"30\"", GameHost.Show("TopBar"));
         EnergySuiteManager.Use(TimeValue.Life, 1);
         GameHost.Load(1);
         Assert.False(Active("OnBoarding"));
@@ -104,7 +104,7 @@ public class MenuTests : Play
     {
         GameHost.Click("2");
         GameHost.Click("Unlock");
-        Assert.Equal((5, 1, 2), (Diamonds, PlayerPrefs.GetInt("LevelsCompleted"), Opened()));
+        Assert.Equal((25, 1, 2), (Diamonds, PlayerPrefs.GetInt("LevelsCompleted"), Opened()));
         Assert.False(Active("UnlockPopup"));
         ObscuredPrefs.SetInt("GameTotalDiamonds", 4);
         GameHost.Click("3");
@@ -138,7 +138,7 @@ public class MenuTests : Play
         Assert.True(Active("LivesPopup") && Active("HealthTimer"));
         GameHost.Click("Continue");
         GameHost.Click("Continue");
-        Assert.Equal((5, 9), (EnergySuiteManager.GetAmount(TimeValue.Life), Diamonds));
+        Assert.Equal((5, 29), (EnergySuiteManager.GetAmount(TimeValue.Life), Diamonds));
         Assert.False(Active("HealthTimer"));
     }
 
@@ -150,6 +150,7 @@ public class MenuTests : Play
         foreach (var (button, price) in new[] { (menu.AccessoriesGlassesButton, 30), (menu.AccessoriesHatButton, 50), (menu.ElixirFlowerButton, 10), (menu.ElixirFeatherButton, 20), (menu.ElixirCrystalButton, 30), (menu.ElixirLightningButton, 40) })
         {
             ObscuredPrefs.SetInt("GameTotalDiamonds", price - 1);
+            GameHost.Frame();
             GameHost.Click(button.name);
             Assert.Equal(price - 1, Diamonds);
             ObscuredPrefs.SetInt("GameTotalDiamonds", price);
@@ -178,7 +179,7 @@ public class MenuTests : Play
         Menu.GlassesPurchased();
         Menu.HatPurchases();
         GameHost.Frame();
-        Assert.Equal((1, 1, 15, 10), (PlayerPrefs.GetInt("IsGlassesPurchased"), PlayerPrefs.GetInt("IsHatPurchased"), PlayerPrefs.GetInt("AddedTimeTotal"), Diamonds));
+        Assert.Equal((1, 1, 15, 30), (PlayerPrefs.GetInt("IsGlassesPurchased"), PlayerPrefs.GetInt("IsHatPurchased"), PlayerPrefs.GetInt("AddedTimeTotal"), Diamonds));
         Assert.False(Menu.Store_GlassesButton.interactable || Menu.Store_HatButton.interactable);
     }
 
