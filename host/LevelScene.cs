@@ -1,11 +1,9 @@
 // Scenes 2 and 3, the level (one layout; the build index picks the ambient clip), built in code
 // with every object and field that LevelController, LevelBuilderPlugin and CharacterController_Own
 // read, and the road, finish, obstacle, fruit and coin prefabs.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 public static partial class Scenes

@@ -2,7 +2,6 @@
 // level (one layout), with the level table the menu and the levels share. Sprites and clips are
 // named blank placeholders.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;

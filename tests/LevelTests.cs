@@ -13,8 +13,6 @@ public class LevelTests : Play
     static LevelController Level => Get<LevelController>("LevelController");
     static Vector3 At => GameObject.Find("Player").transform.position;
 
-    static bool Active(string name) => GameObject.Find(name) != null;
-
     /// <summary>Through the menu: the level's button, then Play.</summary>
     static void Choose(int level, int seed = 1)
     {

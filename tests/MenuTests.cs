@@ -15,8 +15,6 @@ public class MenuTests : Play
 
     static int Opened() => Regex.Matches(GameHost.Show("Content"), @"\[opened\]").Count;
 
-    static bool Active(string name) => GameObject.Find(name) != null;
-
     [Fact]
     public void M1_FirstStartSeedsOnceAndShowsOnboarding()
     {

@@ -29,6 +29,8 @@ public abstract class Play : IDisposable
     protected static int Diamonds => ObscuredPrefs.GetInt("GameTotalDiamonds");
     protected static int Coins => ObscuredPrefs.GetInt("GameTotalCoins");
 
+    protected static bool Active(string name) => GameObject.Find(name) != null;
+
     protected static T Get<T>(string name) => GameObject.Find(name).GetComponent<T>();
 
     public void Dispose() => Console.SetOut(console);
