@@ -83,12 +83,14 @@ public static partial class Scenes
         menu.VibrateBtns = new GameObject[2];
         menu.VibrateBtns[0] = Btn("VibrationOff", vibration, "Off").gameObject;
         menu.VibrateBtns[1] = Btn("VibrationOn", vibration, "On").gameObject;
-        menu.VibrateBtns[0].GetComponent<Button>().onClick.AddListener(menu.Settings_VibrationBtn);
-        menu.VibrateBtns[0].GetComponent<Button>().onClick.AddListener(Close(menu.VibrateBtns[0]));
-        menu.VibrateBtns[0].GetComponent<Button>().onClick.AddListener(Open(menu.VibrateBtns[1]));
-        menu.VibrateBtns[1].GetComponent<Button>().onClick.AddListener(menu.Settings_VibrationBtn);
-        menu.VibrateBtns[1].GetComponent<Button>().onClick.AddListener(Close(menu.VibrateBtns[1]));
-        menu.VibrateBtns[1].GetComponent<Button>().onClick.AddListener(Open(menu.VibrateBtns[0]));
+        for (int i = 0; i < 2; i++)
+        {
+            // A toggle: the shown button hides itself and shows the other.
+            Button toggle = menu.VibrateBtns[i].GetComponent<Button>();
+            toggle.onClick.AddListener(menu.Settings_VibrationBtn);
+            toggle.onClick.AddListener(Close(menu.VibrateBtns[i]));
+            toggle.onClick.AddListener(Open(menu.VibrateBtns[1 - i]));
+        }
         GameObject graphics = Ui("Graphics", settings);
         Btn("Low_notSlected", graphics, "Low", menu.SetGraphicsQuality);
         Btn("Medium_NotSelected", graphics, "Medium", menu.SetGraphicsQuality);
