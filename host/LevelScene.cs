@@ -136,7 +136,9 @@ public static partial class Scenes
         GameObject[] winSlots = Slots("WinFruit", player.VictoryPopup);
         (player.Fruit1Win, player.Fruit2Win, player.Fruit3Win, player.Fruit4Win) = (winSlots[0], winSlots[1], winSlots[2], winSlots[3]);
         (level.WinFruit1Image, level.WinFruit2Image, level.WinFruit3Image, level.WinFruit4Image) = Four(Images(winSlots));
-        level.PlayNextLevelBtn = Btn("Next", player.VictoryPopup, "Next", player.VictoryPopup_NextClicked, plugin.SetLevelDetails_NextClicked, Open(target));
+        level.PlayNextLevelBtn = Btn("Next", player.VictoryPopup, "Next", player.VictoryPopup_NextClicked, plugin.SetLevelDetails_NextClicked, Open(target), Close(player.VictoryPopup));
+        // The goal popup covers the victory popup, which can be tapped again once it closes.
+        target.transform.Find("Panel").Find("CloseTarget").GetComponent<Button>().onClick.AddListener(Open(player.VictoryPopup));
         Btn("Exit", player.VictoryPopup, "Exit", player.ExitClicked);
 
         player.LostPopup = level.LostPopup = Ui("LostPopup", canvas, false);

@@ -2,6 +2,7 @@
 // MenuScript and LevelBuilderPlugin rely on.
 using System;
 using System.Linq;
+using Billing;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -115,10 +116,10 @@ public static partial class Scenes
 
         menu.Store_AccessoryBtn = Btn("StoreAccessoryTab", store, "Accessory", menu.Store_AccessoryBtnClicked);
         menu.Store_DiamondBtn = Btn("StoreDiamondTab", store, "Diamond", menu.Store_DiamondBtnClicked);
-        // Paid purchases: no billing is here, so these buttons grant nothing.
-        menu.Store_GlassesButton = Btn("StoreGlasses", store, "Glasses");
+        // Paid purchases go through the billing stand-in, which answers unpaid.
+        menu.Store_GlassesButton = Btn("StoreGlasses", store, "Glasses", () => Store.Buy("Glasses", menu.GlassesPurchased));
         Picture("StoreGlassesOwned", store, "owned", false);
-        menu.Store_HatButton = Btn("StoreHat", store, "Hat");
+        menu.Store_HatButton = Btn("StoreHat", store, "Hat", () => Store.Buy("Hat", menu.HatPurchases));
         Picture("StoreHatOwned", store, "owned", false);
         Btn("CloseStore", store, "Close", Close(store));
 

@@ -414,7 +414,7 @@ public class CharacterController_Own : MonoBehaviour
             SetColliderDefault();
 
             StartCoroutine(RunCharacterAgain(col.gameObject));
-            if (ObscuredPrefs.GetInt("CanVibrate") == 1)
+            if (ObscuredPrefs.GetInt("CanVibrate", 1) == 1)
             {
                 Handheld.Vibrate();
                 Debug.Log("virated");
@@ -433,7 +433,7 @@ public class CharacterController_Own : MonoBehaviour
             SetColliderDefault();
 
             StartCoroutine(RunCharacterAgain(col.gameObject));
-            if (ObscuredPrefs.GetInt("CanVibrate") == 1)
+            if (ObscuredPrefs.GetInt("CanVibrate", 1) == 1)
             {
                 Handheld.Vibrate();
                 Debug.Log("virated");
@@ -607,6 +607,7 @@ public class CharacterController_Own : MonoBehaviour
 
 
         LevelController.GetComponent<LevelController>().FreezeTimer = false;
+        LevelController.GetComponent<LevelController>().StartTime += 2;
 
         TimeLostText.gameObject.SetActive(false);
 

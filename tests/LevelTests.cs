@@ -128,6 +128,7 @@ public class LevelTests : Play
         GameHost.Frame();
         int coins = Coins + Runner.CollectedCoins;
         GameHost.Click("Next");
+        GameHost.Click("Next");
         Assert.Equal((coins, 2, 0), (Coins, PlayerPrefs.GetInt("Currentlevel"), PlayerPrefs.GetInt("IsWinterLevel")));
         Assert.Contains("Time \"00:40\"", GameHost.Show("LevelTarget"));
         GameHost.Click("Play");
@@ -215,12 +216,12 @@ public class LevelTests : Play
     }
 
     [Fact]
-    public void P4_HitsCostTimeAndRespawnBeforeTheObstacle()
+    public void P4_HitsVibrateCostTwoSecondsAndRespawnBeforeTheObstacle()
     {
-        ObscuredPrefs.SetInt("CanVibrate", 1);
         Enter(2, 4);
         GameObject block = Tagged("Obstacles")[0];
         RunUntil(() => Runner.StopRunning && Runner.CanStartGame);
+        int shownAtHit = Level.TimeNow;
         Assert.Equal(38, Level.MapTime);
         Assert.True(Level.FreezeTimer && Active("TimeLostText"));
         Assert.Contains("sound hit\nvibrate", Printed());
@@ -228,6 +229,8 @@ public class LevelTests : Play
         RunUntil(() => !Runner.StopRunning, 0.2f);
         Assert.Equal((0f, block.transform.position.z - 2), (At.x, At.z));
         Assert.True(Active("BornEffect") && !Level.FreezeTimer && !Active("TimeLostText"));
+        GameHost.Frame();
+        Assert.Equal(shownAtHit - 2, Level.TimeNow);
         RunUntil(() => Active("TimeLostText"));
         Assert.Equal(33, Level.MapTime);
         Assert.Equal(Tagged("JumpObstacle")[0].transform.position.x, At.x);

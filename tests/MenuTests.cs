@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using Billing;
 using CodeStage.AntiCheat.ObscuredTypes;
 using EnergySuite;
 using UnityEngine;
@@ -174,9 +175,17 @@ public class MenuTests : Play
         GameHost.Click("StoreGlasses");
         GameHost.Click("StoreHat");
         Assert.Equal((0, 0), (PlayerPrefs.GetInt("IsGlassesPurchased"), PlayerPrefs.GetInt("IsHatPurchased")));
-        Menu.GlassesPurchased();
-        Menu.HatPurchases();
-        GameHost.Frame();
+        Assert.Contains("Glasses not paid\nHat not paid", Printed());
+        Store.Paid = true;
+        try
+        {
+            GameHost.Click("StoreGlasses");
+            GameHost.Click("StoreHat");
+        }
+        finally
+        {
+            Store.Paid = false;
+        }
         Assert.Equal((1, 1, 15, 30), (PlayerPrefs.GetInt("IsGlassesPurchased"), PlayerPrefs.GetInt("IsHatPurchased"), PlayerPrefs.GetInt("AddedTimeTotal"), Diamonds));
         Assert.False(Menu.Store_GlassesButton.interactable || Menu.Store_HatButton.interactable);
     }
