@@ -27,14 +27,13 @@ public class LevelBuilderPlugin : MonoBehaviour {
 	
 	/// <summary>
 	/// Moves "Currentlevel" up by one and refreshes the already-open goal popup for that level.
-	/// Outside scene index 1 only.
+	/// Outside scene index 1 only, and not past the last level in Levels.
 	/// </summary>
 	public void SetLevelDetails_NextClicked(){
-		if(Application.loadedLevel!=1)
+		if(Application.loadedLevel!=1 && PlayerPrefs.GetInt("Currentlevel") < Levels.Length)
 		{
 			int currentLevel = PlayerPrefs.GetInt("Currentlevel");
-			// Stored before the popup is filled, so the scene loaded next reads the new level. On
-			// the last level, Levels[currentLevel-1] runs past the end of the array.
+			// Stored before the popup is filled, so the scene loaded next reads the new level.
 			currentLevel = (currentLevel+1);
 			Debug.Log(currentLevel);
 			PlayerPrefs.SetInt("Currentlevel",(currentLevel));

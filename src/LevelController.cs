@@ -128,7 +128,7 @@ public class LevelController : MonoBehaviour {
 	/// only the prefabs before the last two are picked for roads.
 	/// </summary>
 	void CreateMaps(){
-		float LastRoad = 0f;
+		float LastRoad = 13.45f;
 		int numberOfRoads = levelData.Levels[PlayerPrefs.GetInt("Currentlevel")-1].NumberofRoads;
 		Debug.Log(numberOfRoads);
 		GameObject Road = Instantiate(SummerMaps[UnityEngine.Random.Range(0,SummerMaps.Length-2)],new Vector3(0,0,13.45f),Quaternion.identity);
@@ -141,7 +141,7 @@ public class LevelController : MonoBehaviour {
 			LastRoad = 13.45f + (i+1)*7.19f;
 
 		}
-		// If numberOfRoads is 2 or less, LastRoad stays 0 and the finish sits at 13.45.
+		// If numberOfRoads is 2 or less, LastRoad stays at the first road and the finish sits at 26.9.
 		GameObject FinishLevel = Instantiate(SummerMaps[SummerMaps.Length-1],new Vector3(0,0,LastRoad+13.45f),Quaternion.identity);
 	}
 	/// <summary>

@@ -137,7 +137,7 @@ public class LevelController_Backup : MonoBehaviour
 
     void CreateMaps()
     {
-        float  posX=0;
+        float  posX=13.45f;
 
         // Integer division happens before rounding, so RoundToInt has nothing to round. For
         // example, a LevelTime of 62 gives (62 - 15) / 5 = 9 pieces.
@@ -149,7 +149,8 @@ public class LevelController_Backup : MonoBehaviour
         CurrentLevelRoads.Add(go);
 
         // The loop runs MapNumbers - 2 times, so with the first piece there are MapNumbers - 1
-        // random roads. When MapNumbers is 2 or less the loop is skipped and posX stays 0.
+        // random roads. When MapNumbers is 2 or less the loop is skipped and posX stays at the
+        // first piece.
         for (int i=0; i  < MapNumbers-2; i++)
         {
              GameObject go1 = Instantiate(SummerMaps[Random.Range(0, 11)], new Vector3(0, 0, 13.45f + ((i + 1) * 7.19f)), Quaternion.identity);
@@ -234,13 +235,12 @@ public class LevelController_Backup : MonoBehaviour
 
             int rand = Random.Range(0, val);
             // An "UnderObstacles" piece goes on the middle point (i + 1) at a fixed height of
-            // 0.57. Only validCheck[i] is flagged, so points i + 1 and i + 2 can still get coins
-            // or fruit.
+            // 0.57, and that point is flagged taken.
             if (levelData.Levels[PlayerPrefs.GetInt("Currentlevel") - 1].ObstacleTypes[rand].gameObject.tag == "UnderObstacles")
             {
                 GameObject go3 = Instantiate(levelData.Levels[PlayerPrefs.GetInt("Currentlevel") - 1].ObstacleTypes[rand]);
                 go3.transform.position = new Vector3(spawnPointArray[i + 1].transform.position.x, 0.57f, spawnPointArray[i + 1].transform.position.z);
-                validCheck[i] = 1;
+                validCheck[i + 1] = 1;
             }
 
             else
@@ -249,6 +249,7 @@ public class LevelController_Backup : MonoBehaviour
                 // randomObs stays empty so the lane can be passed.
                 int randomObs = Random.Range(i, i + 3);
                 GameObject go3 = new GameObject();
+                bool hasObstacles = System.Array.Exists(levelData.Levels[PlayerPrefs.GetInt("Currentlevel") - 1].ObstacleTypes, o => o.gameObject.tag == "Obstacles");
                 for (int a = i; a < i + 3; a++)
                 {
                     if (a == randomObs)
@@ -265,15 +266,14 @@ public class LevelController_Backup : MonoBehaviour
                             {
                                 break;
                             }
-                        } while (rand1 != 100);
+                        } while (hasObstacles);
 
-                        // This loop keeps drawing until it finds a type whose tag is not
-                        // "Obstacles". If every ObstacleTypes entry is tagged "Obstacles", it
-                        // never ends.
+                        // This loop draws again until it finds a type tagged "Obstacles". When no
+                        // type has that tag, both loops stop after one draw of any type.
                         do
                         {
                             rand1 = Random.Range(0, val);
-                        } while (levelData.Levels[PlayerPrefs.GetInt("Currentlevel") - 1].ObstacleTypes[rand1].gameObject.tag == "Obstacles");
+                        } while (hasObstacles && levelData.Levels[PlayerPrefs.GetInt("Currentlevel") - 1].ObstacleTypes[rand1].gameObject.tag != "Obstacles");
                         
                         go3 = Instantiate(levelData.Levels[PlayerPrefs.GetInt("Currentlevel") - 1].ObstacleTypes[rand1]);
                         go3.transform.position = spawnPointArray[a].transform.position;

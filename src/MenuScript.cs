@@ -70,6 +70,9 @@ public class MenuScript : MonoBehaviour
     public RectTransform TVButton;
     void Start()
     {
+        // Resets the time scale in case a pause or a result popup left it at 0 before this scene
+        // loaded.
+        Time.timeScale = 1;
         // An IsFirstTime of 0 (absent) means a fresh install. The block seeds starting currency,
         // full lives and default settings, then sets the flag to 1 so it runs only once.
         if (PlayerPrefs.GetInt("IsFirstTime") == 0)
@@ -517,8 +520,7 @@ public class MenuScript : MonoBehaviour
     public void OnExitClicked()
     {
         SoundFX.PlayOneShot(soundfxs[2]);
-        // Ends the process directly instead of using Application.Quit.
-        Process.GetCurrentProcess().Kill();
+        Application.Quit();
     }
     /// <summary>
     /// This only toggles in-memory state. It is saved as CanVibrate in ApplySettings. canVibrate 0

@@ -124,6 +124,8 @@ public class LevelTests : Play
         PlayerPrefs.SetInt("Currentlevel", 6);
         GameHost.Frame();
         Assert.False(Get<Button>("Next").interactable);
+        Get<LevelBuilderPlugin>("LevelBuilder").SetLevelDetails_NextClicked();
+        Assert.Equal(6, PlayerPrefs.GetInt("Currentlevel"));
         PlayerPrefs.SetInt("Currentlevel", 1);
         GameHost.Frame();
         int coins = Coins + Runner.CollectedCoins;
@@ -279,7 +281,7 @@ public class LevelTests : Play
         GameHost.Click("PauseBtn");
         Assert.Equal(0, Time.timeScale);
         GameHost.Click("Exit");
-        Assert.Equal((4, 1, 50), (EnergySuiteManager.GetAmount(TimeValue.Life), Application.loadedLevel, Coins));
+        Assert.Equal((4, 1, 50, 1f), (EnergySuiteManager.GetAmount(TimeValue.Life), Application.loadedLevel, Coins, Time.timeScale));
     }
 
     [Fact]

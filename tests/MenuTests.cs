@@ -273,6 +273,6 @@ public class MenuTests : Play
         host.WaitForExit();
         Assert.Contains("sound button", output);
         Assert.DoesNotContain("Background", output);
-        Assert.NotEqual(0, host.ExitCode);
+        Assert.Equal(0, host.ExitCode);
     }
 }

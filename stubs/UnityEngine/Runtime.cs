@@ -40,6 +40,9 @@ namespace UnityEngine
 
         /// <summary>The scene is replaced at the start of the next frame.</summary>
         public static void LoadLevel(int index) => SceneManager.pendingLoad = index;
+
+        /// <summary>Ends the program with a normal shutdown.</summary>
+        public static void Quit() => Environment.Exit(0);
     }
 
     public static class Debug
