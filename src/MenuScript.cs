@@ -6,8 +6,6 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using System;
 using UnityEngine.EventSystems;
 using EnergySuite;
-using System.Diagnostics;
-using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// Main-menu controller. Builds the level map at startup, mirrors saved currency, profile and
