@@ -578,7 +578,7 @@ public class CharacterController_Own : MonoBehaviour
         }
 
         collidedObject.GetComponent<Rigidbody>().useGravity = false;
-        LevelController.GetComponent<LevelController>().reduceFiveSeconds();
+        LevelController.GetComponent<LevelController>().reduceTwoSeconds();
         LevelController.GetComponent<LevelController>().FreezeTimer = true;
 
         // The level timer is frozen for these 2 seconds so the stun does not cost more time than

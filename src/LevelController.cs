@@ -365,7 +365,7 @@ public class LevelController : MonoBehaviour {
 			inputArray[n] = temp;
 		}
 	}
-	public void reduceFiveSeconds(){
+	public void reduceTwoSeconds(){
 		MapTime = MapTime-2;
 	}
 	// Update is called once per frame

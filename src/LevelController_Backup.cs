@@ -451,10 +451,9 @@ public class LevelController_Backup : MonoBehaviour
     }
 
 
-    public void reduceFiveSeconds()
+    public void reduceTwoSeconds()
     {
-        // The name says five seconds, but MapTime drops by 2. Update reads MapTime each frame, so
-        // the countdown moves down by 2 right away.
+        // Update reads MapTime each frame, so the countdown moves down by 2 right away.
         MapTime -= 2;
     }
 
