@@ -142,7 +142,7 @@ public class LevelController : MonoBehaviour {
 
 		}
 		// If numberOfRoads is 2 or less, LastRoad stays at the first road and the finish sits at 26.9.
-		GameObject FinishLevel = Instantiate(SummerMaps[SummerMaps.Length-1],new Vector3(0,0,LastRoad+13.45f),Quaternion.identity);
+		Instantiate(SummerMaps[SummerMaps.Length-1],new Vector3(0,0,LastRoad+13.45f),Quaternion.identity);
 	}
 	/// <summary>
 	/// Gathers every "SpawnPoints" child of the built roads, in road order, into one array.
@@ -172,8 +172,7 @@ public class LevelController : MonoBehaviour {
 				ObstacleList.Add(levelData.Levels[PlayerPrefs.GetInt("Currentlevel")-1].ObstacleTypes[i]);
 			}
 		}
-		GameObject[] ObstacleListArray = new GameObject[ObstacleList.Count];
-		ObstacleListArray = ObstacleList.ToArray();
+		GameObject[] ObstacleListArray = ObstacleList.ToArray();
 		ShuffleArray(ObstacleListArray);
 		Debug.Log(ObstacleList.Count);
 		int count=0;
@@ -209,12 +208,12 @@ public class LevelController : MonoBehaviour {
 				// randomly chosen one is left open.
 				int RandomforDoubleJump = UnityEngine.Random.Range(1,3);
 				int RandomSets = UnityEngine.Random.Range(spawnsets[j],spawnsets[j]+3);
-				GameObject Obstaclesomegaobj = new GameObject();
+				GameObject ObstacleInstance = new GameObject();
 				for(int k=spawnsets[j];k<spawnsets[j]+3;k++){
 					if(RandomforDoubleJump == 1){
-						Obstaclesomegaobj = Instantiate(ObstacleListArray[count]);
-						Obstaclesomegaobj.transform.position = spawnPointArray[RandomSets].transform.position;
-						Obstaclesomegaobj.transform.position = new Vector3(Obstaclesomegaobj.transform.position.x,0.57f,Obstaclesomegaobj.transform.position.z);
+						ObstacleInstance = Instantiate(ObstacleListArray[count]);
+						ObstacleInstance.transform.position = spawnPointArray[RandomSets].transform.position;
+						ObstacleInstance.transform.position = new Vector3(ObstacleInstance.transform.position.x,0.57f,ObstacleInstance.transform.position.z);
 						Spawnlist[RandomSets] = 1;
 						count++;
 						if(count+1 > ObstacleListArray.Length){
@@ -224,9 +223,9 @@ public class LevelController : MonoBehaviour {
 					}
 					else{
 						if(k != RandomSets){
-							Obstaclesomegaobj = Instantiate(ObstacleListArray[count]);
-							Obstaclesomegaobj.transform.position = spawnPointArray[k].transform.position;
-							Obstaclesomegaobj.transform.position = new Vector3(Obstaclesomegaobj.transform.position.x,0.57f,Obstaclesomegaobj.transform.position.z);
+							ObstacleInstance = Instantiate(ObstacleListArray[count]);
+							ObstacleInstance.transform.position = spawnPointArray[k].transform.position;
+							ObstacleInstance.transform.position = new Vector3(ObstacleInstance.transform.position.x,0.57f,ObstacleInstance.transform.position.z);
 							Spawnlist[k] = 1;
 							count++;
 							if(count+1 > ObstacleListArray.Length){
@@ -242,7 +241,7 @@ public class LevelController : MonoBehaviour {
 		for(int i=0;i<CoinNumber;i++){
 			GameObject CoinHolder = new GameObject();
 			CoinHolder.transform.name = "Coin";
-			GameObject Coinobject = Instantiate(levelData.Levels[PlayerPrefs.GetInt("Currentlevel")-1].coin,CoinHolder.transform);
+			Instantiate(levelData.Levels[PlayerPrefs.GetInt("Currentlevel")-1].coin,CoinHolder.transform);
 			int RandomNumber = UnityEngine.Random.Range(0,spawnPointArray.Length);
 			if(Spawnlist[RandomNumber]==0){
 				CoinHolder.transform.position = spawnPointArray[RandomNumber].transform.position;
@@ -261,19 +260,19 @@ public class LevelController : MonoBehaviour {
 			}
 		}
 		for(int i=0;i<fruit1Number;i++){
-			GameObject CoinHolder = new GameObject();
-			CoinHolder.transform.name = "fruit1";
-			GameObject Coinobject = Instantiate(levelData.Levels[PlayerPrefs.GetInt("Currentlevel")-1].fruitTypes[0],CoinHolder.transform);
+			GameObject FruitHolder = new GameObject();
+			FruitHolder.transform.name = "fruit1";
+			Instantiate(levelData.Levels[PlayerPrefs.GetInt("Currentlevel")-1].fruitTypes[0],FruitHolder.transform);
 			int RandomNumber = UnityEngine.Random.Range(0,spawnPointArray.Length);
 			if(Spawnlist[RandomNumber]==0){
-				CoinHolder.transform.position = spawnPointArray[RandomNumber].transform.position;
+				FruitHolder.transform.position = spawnPointArray[RandomNumber].transform.position;
 				currentFruit1Number++;
 				Spawnlist[RandomNumber] = 1;
 			}
 			else{
 				for(int j=0;j<Spawnlist.Length;j++){
 					if(Spawnlist[j]==0){
-						CoinHolder.transform.position = spawnPointArray[j].transform.position;
+						FruitHolder.transform.position = spawnPointArray[j].transform.position;
 						currentFruit1Number++;
 						Spawnlist[j] = 1;
 						break;
@@ -282,19 +281,19 @@ public class LevelController : MonoBehaviour {
 			}
 		}
 		for(int i=0;i<fruit2Number;i++){
-			GameObject CoinHolder = new GameObject();
-			CoinHolder.transform.name = "fruit2";
-			GameObject Coinobject = Instantiate(levelData.Levels[PlayerPrefs.GetInt("Currentlevel")-1].fruitTypes[1],CoinHolder.transform);
+			GameObject FruitHolder = new GameObject();
+			FruitHolder.transform.name = "fruit2";
+			Instantiate(levelData.Levels[PlayerPrefs.GetInt("Currentlevel")-1].fruitTypes[1],FruitHolder.transform);
 			int RandomNumber = UnityEngine.Random.Range(0,spawnPointArray.Length);
 			if(Spawnlist[RandomNumber]==0){
-				CoinHolder.transform.position = spawnPointArray[RandomNumber].transform.position;
+				FruitHolder.transform.position = spawnPointArray[RandomNumber].transform.position;
 				currentFruit2Number++;
 				Spawnlist[RandomNumber] = 1;
 			}
 			else{
 				for(int j=0;j<Spawnlist.Length;j++){
 					if(Spawnlist[j]==0){
-						CoinHolder.transform.position = spawnPointArray[j].transform.position;
+						FruitHolder.transform.position = spawnPointArray[j].transform.position;
 						currentFruit2Number++;
 						Spawnlist[j] = 1;
 						break;
@@ -303,19 +302,19 @@ public class LevelController : MonoBehaviour {
 			}
 		}
 		for(int i=0;i<fruit3Number;i++){
-			GameObject CoinHolder = new GameObject();
-			CoinHolder.transform.name = "fruit3";
-			GameObject Coinobject = Instantiate(levelData.Levels[PlayerPrefs.GetInt("Currentlevel")-1].fruitTypes[2],CoinHolder.transform);
+			GameObject FruitHolder = new GameObject();
+			FruitHolder.transform.name = "fruit3";
+			Instantiate(levelData.Levels[PlayerPrefs.GetInt("Currentlevel")-1].fruitTypes[2],FruitHolder.transform);
 			int RandomNumber = UnityEngine.Random.Range(0,spawnPointArray.Length);
 			if(Spawnlist[RandomNumber]==0){
-				CoinHolder.transform.position = spawnPointArray[RandomNumber].transform.position;
+				FruitHolder.transform.position = spawnPointArray[RandomNumber].transform.position;
 				CurrentFruit3Number++;
 				Spawnlist[RandomNumber] = 1;
 			}
 			else{
 				for(int j=0;j<Spawnlist.Length;j++){
 					if(Spawnlist[j]==0){
-						CoinHolder.transform.position = spawnPointArray[j].transform.position;
+						FruitHolder.transform.position = spawnPointArray[j].transform.position;
 						CurrentFruit3Number++;
 						Spawnlist[j] = 1;
 						break;
@@ -324,19 +323,19 @@ public class LevelController : MonoBehaviour {
 			}
 		}
 		for(int i=0;i<fruit4Number;i++){
-			GameObject CoinHolder = new GameObject();
-			CoinHolder.transform.name = "fruit4";
-			GameObject Coinobject = Instantiate(levelData.Levels[PlayerPrefs.GetInt("Currentlevel")-1].fruitTypes[3],CoinHolder.transform);
+			GameObject FruitHolder = new GameObject();
+			FruitHolder.transform.name = "fruit4";
+			Instantiate(levelData.Levels[PlayerPrefs.GetInt("Currentlevel")-1].fruitTypes[3],FruitHolder.transform);
 			int RandomNumber = UnityEngine.Random.Range(0,spawnPointArray.Length);
 			if(Spawnlist[RandomNumber]==0){
-				CoinHolder.transform.position = spawnPointArray[RandomNumber].transform.position;
+				FruitHolder.transform.position = spawnPointArray[RandomNumber].transform.position;
 				CurrentFruit4Number++;
 				Spawnlist[RandomNumber] = 1;
 			}
 			else{
 				for(int j=0;j<Spawnlist.Length;j++){
 					if(Spawnlist[j]==0){
-						CoinHolder.transform.position = spawnPointArray[j].transform.position;
+						FruitHolder.transform.position = spawnPointArray[j].transform.position;
 						CurrentFruit4Number++;
 						Spawnlist[j] = 1;
 						break;
