@@ -165,7 +165,7 @@ public class LevelController_Backup : MonoBehaviour
        
         // Only the pieces in CurrentLevelRoads get items. This end piece is not added, so no spawn
         // points are taken from it.
-        GameObject go2 = Instantiate(SummerMaps[11], new Vector3(0,0,posX+13.45f), Quaternion.identity);
+        Instantiate(SummerMaps[11], new Vector3(0,0,posX+13.45f), Quaternion.identity);
 
     }
 
@@ -173,13 +173,13 @@ public class LevelController_Backup : MonoBehaviour
     {
 
         List<GameObject> AllSpawnPoints = new List<GameObject>();
-        GameObject[] spawnPointTemp = CurrentLevelRoads.ToArray();
+        GameObject[] CurrentLevelRoadsArray = CurrentLevelRoads.ToArray();
 
-        for (int i = 0; i < spawnPointTemp.Length; i++)
+        for (int i = 0; i < CurrentLevelRoadsArray.Length; i++)
         {
             // Every road prefab in CurrentLevelRoads needs a child named "SpawnPoints". Without
             // it, Find returns null and the .gameObject access throws.
-            GameObject SpawnPointParent = spawnPointTemp[i].transform.Find("SpawnPoints").gameObject;
+            GameObject SpawnPointParent = CurrentLevelRoadsArray[i].transform.Find("SpawnPoints").gameObject;
 
             for (int j = 0; j < SpawnPointParent.transform.childCount; j++)
             {
@@ -201,26 +201,20 @@ public class LevelController_Backup : MonoBehaviour
 
         // Each entry in ObstacleNumbers adds that many copies of the ObstacleTypes entry at the
         // same index. ObstacleTypes must be at least as long as ObstacleNumbers.
-        GameObject[] ObstacleArray = new GameObject [levelData.Levels[PlayerPrefs.GetInt("Currentlevel")-1].MaximumObstacleNumber];
-
-
-        List<GameObject> gos3 = new List<GameObject>();
+        List<GameObject> ObstacleList = new List<GameObject>();
         for (int k=0;k<levelData.Levels[PlayerPrefs.GetInt("Currentlevel") - 1].ObstacleNumbers.Length ;k++)
         {
 
             for(int j=0;j<levelData.Levels[PlayerPrefs.GetInt("Currentlevel") - 1].ObstacleNumbers[k];j++)
             {
-                gos3.Add(levelData.Levels[PlayerPrefs.GetInt("Currentlevel") - 1].ObstacleTypes[k]);
+                ObstacleList.Add(levelData.Levels[PlayerPrefs.GetInt("Currentlevel") - 1].ObstacleTypes[k]);
             }
 
         }
-        GameObject[] gos4 = new GameObject[gos3.Count];
+        GameObject[] ObstacleListArray = ObstacleList.ToArray();
 
-        gos4 = gos3.ToArray();
+        ShuffleArray(ObstacleListArray);
 
-        ShuffleArray(gos4);
-
-        int p = 0;
       // Spawn points are handled in groups of 9, and each group gets one obstacle set. Even when
       // fewer than 9 points remain, the group still reads indices i, i + 1 and i + 2.
       for(int i=0;i<spawnPointArray.Length;i+=9)
@@ -238,8 +232,8 @@ public class LevelController_Backup : MonoBehaviour
             // 0.57, and that point is flagged taken.
             if (levelData.Levels[PlayerPrefs.GetInt("Currentlevel") - 1].ObstacleTypes[rand].gameObject.tag == "UnderObstacles")
             {
-                GameObject go3 = Instantiate(levelData.Levels[PlayerPrefs.GetInt("Currentlevel") - 1].ObstacleTypes[rand]);
-                go3.transform.position = new Vector3(spawnPointArray[i + 1].transform.position.x, 0.57f, spawnPointArray[i + 1].transform.position.z);
+                GameObject ObstacleInstance = Instantiate(levelData.Levels[PlayerPrefs.GetInt("Currentlevel") - 1].ObstacleTypes[rand]);
+                ObstacleInstance.transform.position = new Vector3(spawnPointArray[i + 1].transform.position.x, 0.57f, spawnPointArray[i + 1].transform.position.z);
                 validCheck[i + 1] = 1;
             }
 
@@ -248,7 +242,7 @@ public class LevelController_Backup : MonoBehaviour
                 // Two of the three points i, i + 1 and i + 2 get an obstacle. The point at
                 // randomObs stays empty so the lane can be passed.
                 int randomObs = Random.Range(i, i + 3);
-                GameObject go3 = new GameObject();
+                GameObject ObstacleInstance = new GameObject();
                 bool hasObstacles = System.Array.Exists(levelData.Levels[PlayerPrefs.GetInt("Currentlevel") - 1].ObstacleTypes, o => o.gameObject.tag == "Obstacles");
                 for (int a = i; a < i + 3; a++)
                 {
@@ -275,8 +269,8 @@ public class LevelController_Backup : MonoBehaviour
                             rand1 = Random.Range(0, val);
                         } while (hasObstacles && levelData.Levels[PlayerPrefs.GetInt("Currentlevel") - 1].ObstacleTypes[rand1].gameObject.tag != "Obstacles");
                         
-                        go3 = Instantiate(levelData.Levels[PlayerPrefs.GetInt("Currentlevel") - 1].ObstacleTypes[rand1]);
-                        go3.transform.position = spawnPointArray[a].transform.position;
+                        ObstacleInstance = Instantiate(levelData.Levels[PlayerPrefs.GetInt("Currentlevel") - 1].ObstacleTypes[rand1]);
+                        ObstacleInstance.transform.position = spawnPointArray[a].transform.position;
                         validCheck[a] = 1;
                     }
                 }
@@ -296,7 +290,7 @@ public class LevelController_Backup : MonoBehaviour
       for(int i=0; i<CoinNumber;i++)
         {
             GameObject coinParent = new GameObject();
-            GameObject coinInstance = Instantiate(levelData.Levels[PlayerPrefs.GetInt("Currentlevel") - 1].coin, coinParent.transform);
+            Instantiate(levelData.Levels[PlayerPrefs.GetInt("Currentlevel") - 1].coin, coinParent.transform);
             int rand = Random.Range(0, spawnPointArray.Length);
             if (validCheck[rand] == 0)
             {
@@ -324,7 +318,7 @@ public class LevelController_Backup : MonoBehaviour
         for (int i = 0; i < fruit1Number; i++)
         {
             GameObject fruitParent = new GameObject();
-            GameObject fruitNumber1 = Instantiate(levelData.Levels[PlayerPrefs.GetInt("Currentlevel") - 1].fruitTypes[0], fruitParent.transform);
+            Instantiate(levelData.Levels[PlayerPrefs.GetInt("Currentlevel") - 1].fruitTypes[0], fruitParent.transform);
             int rand = Random.Range(0, spawnPointArray.Length);
             if (validCheck[rand] == 0)
             {
@@ -350,7 +344,7 @@ public class LevelController_Backup : MonoBehaviour
         for (int i = 0; i < fruit2Number; i++)
         {
             GameObject fruitParent = new GameObject();
-            GameObject fruitNumber1 = Instantiate(levelData.Levels[PlayerPrefs.GetInt("Currentlevel") - 1].fruitTypes[1], fruitParent.transform);
+            Instantiate(levelData.Levels[PlayerPrefs.GetInt("Currentlevel") - 1].fruitTypes[1], fruitParent.transform);
             int rand = Random.Range(0, spawnPointArray.Length);
             if (validCheck[rand] == 0)
             {
@@ -376,7 +370,7 @@ public class LevelController_Backup : MonoBehaviour
         for (int i = 0; i < fruit3Number; i++)
         {
             GameObject fruitParent = new GameObject();
-            GameObject fruitNumber1 = Instantiate(levelData.Levels[PlayerPrefs.GetInt("Currentlevel") - 1].fruitTypes[2], fruitParent.transform);
+            Instantiate(levelData.Levels[PlayerPrefs.GetInt("Currentlevel") - 1].fruitTypes[2], fruitParent.transform);
             int rand = Random.Range(0, spawnPointArray.Length);
             if (validCheck[rand] == 0)
             {
@@ -402,7 +396,7 @@ public class LevelController_Backup : MonoBehaviour
         for (int i = 0; i < fruit4Number; i++)
         {
             GameObject fruitParent = new GameObject();
-            GameObject fruitNumber1 = Instantiate(levelData.Levels[PlayerPrefs.GetInt("Currentlevel") - 1].fruitTypes[3], fruitParent.transform);
+            Instantiate(levelData.Levels[PlayerPrefs.GetInt("Currentlevel") - 1].fruitTypes[3], fruitParent.transform);
             int rand = Random.Range(0, spawnPointArray.Length);
             if (validCheck[rand] == 0)
             {
