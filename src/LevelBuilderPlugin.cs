@@ -34,30 +34,30 @@ public class LevelBuilderPlugin : MonoBehaviour {
 		{
 			int currentLevel = PlayerPrefs.GetInt("Currentlevel");
 			// Stored before the popup is filled, so the scene loaded next reads the new level.
-			currentLevel = (currentLevel+1);
+			currentLevel = currentLevel+1;
 			Debug.Log(currentLevel);
-			PlayerPrefs.SetInt("Currentlevel",(currentLevel));
-			GameObject LevelTargetPopup1 = LevelTargetPopup.transform.GetChild(0).gameObject;
-			GameObject TimeBox1 = LevelTargetPopup1.transform.GetChild(2).gameObject;
+			PlayerPrefs.SetInt("Currentlevel",currentLevel);
+			GameObject PopupPanel = LevelTargetPopup.transform.GetChild(0).gameObject;
+			GameObject TimeBox = PopupPanel.transform.GetChild(2).gameObject;
 			// Bonus time from "AddedTimeTotal" is added to the level's base time. For example, 95
 			// + 30 = 125 seconds shows as "02:05".
 			int totaltime = Levels[currentLevel-1].LevelTime + PlayerPrefs.GetInt("AddedTimeTotal");
-			TimeBox1.transform.GetChild(0).gameObject.GetComponent<Text>().text = (totaltime / 60).ToString("00") +":"+ (totaltime % 60).ToString("00");
-			GameObject Fruits1 = LevelTargetPopup1.transform.GetChild(3).gameObject;
+			TimeBox.transform.GetChild(0).gameObject.GetComponent<Text>().text = (totaltime / 60).ToString("00") +":"+ (totaltime % 60).ToString("00");
+			GameObject Fruits1 = PopupPanel.transform.GetChild(3).gameObject;
 			// The popup's children 3 to 6 are the four fruit goals. Child 1 of each holds the
 			// sprite and child 0 the required count, so every level needs at least four fruitTypes
 			// and minFruitstoCollect entries.
 			Fruits1.transform.GetChild(1).GetComponent<Image>().sprite=Levels[currentLevel - 1].fruitTypes[0].gameObject.GetComponent<Image>().sprite;
 			Fruits1.transform.GetChild(0).GetComponent<Text>().text=Levels[currentLevel-1].minFruitstoCollect[0].ToString();
-			GameObject Fruits12 = LevelTargetPopup1.transform.GetChild(4).gameObject;
-			Fruits12.transform.GetChild(1).GetComponent<Image>().sprite=Levels[currentLevel - 1].fruitTypes[1].gameObject.GetComponent<Image>().sprite;
-			Fruits12.transform.GetChild(0).GetComponent<Text>().text=Levels[currentLevel-1].minFruitstoCollect[1].ToString();
-			GameObject Fruits13 = LevelTargetPopup1.transform.GetChild(5).gameObject;
-			Fruits13.transform.GetChild(1).GetComponent<Image>().sprite=Levels[currentLevel - 1].fruitTypes[2].gameObject.GetComponent<Image>().sprite;
-			Fruits13.transform.GetChild(0).GetComponent<Text>().text=Levels[currentLevel-1].minFruitstoCollect[2].ToString();
-			GameObject Fruits14 = LevelTargetPopup1.transform.GetChild(6).gameObject;
-			Fruits14.transform.GetChild(1).GetComponent<Image>().sprite=Levels[currentLevel - 1].fruitTypes[3].gameObject.GetComponent<Image>().sprite;
-			Fruits14.transform.GetChild(0).GetComponent<Text>().text=Levels[currentLevel-1].minFruitstoCollect[3].ToString();
+			GameObject Fruits2 = PopupPanel.transform.GetChild(4).gameObject;
+			Fruits2.transform.GetChild(1).GetComponent<Image>().sprite=Levels[currentLevel - 1].fruitTypes[1].gameObject.GetComponent<Image>().sprite;
+			Fruits2.transform.GetChild(0).GetComponent<Text>().text=Levels[currentLevel-1].minFruitstoCollect[1].ToString();
+			GameObject Fruits3 = PopupPanel.transform.GetChild(5).gameObject;
+			Fruits3.transform.GetChild(1).GetComponent<Image>().sprite=Levels[currentLevel - 1].fruitTypes[2].gameObject.GetComponent<Image>().sprite;
+			Fruits3.transform.GetChild(0).GetComponent<Text>().text=Levels[currentLevel-1].minFruitstoCollect[2].ToString();
+			GameObject Fruits4 = PopupPanel.transform.GetChild(6).gameObject;
+			Fruits4.transform.GetChild(1).GetComponent<Image>().sprite=Levels[currentLevel - 1].fruitTypes[3].gameObject.GetComponent<Image>().sprite;
+			Fruits4.transform.GetChild(0).GetComponent<Text>().text=Levels[currentLevel-1].minFruitstoCollect[3].ToString();
 			// PlayNextLevel reads this flag to pick the scene to load.
 			if(Levels[currentLevel-1].isWinterLevel == true){
 				PlayerPrefs.SetInt("IsWinterLevel",1);
@@ -100,21 +100,21 @@ public class LevelBuilderPlugin : MonoBehaviour {
 			GameObject LevelTargetPopup1 = Canvas.transform.GetChild(16).gameObject;
 			LevelTargetPopup1.gameObject.SetActive(true);
 			GameObject PopupPanel = LevelTargetPopup1.transform.GetChild(0).gameObject;
-			GameObject TimeBox1 = PopupPanel.transform.GetChild(2).gameObject;
+			GameObject TimeBox = PopupPanel.transform.GetChild(2).gameObject;
 			int totaltime = Levels[currentLevel-1].LevelTime + PlayerPrefs.GetInt("AddedTimeTotal");
-			TimeBox1.transform.GetChild(0).gameObject.GetComponent<Text>().text=(totaltime/60).ToString("00") +":"+ (totaltime%60).ToString("00");
+			TimeBox.transform.GetChild(0).gameObject.GetComponent<Text>().text=(totaltime/60).ToString("00") +":"+ (totaltime%60).ToString("00");
 			GameObject Fruits1 = PopupPanel.transform.GetChild(3).gameObject;
 			Fruits1.transform.GetChild(1).GetComponent<Image>().sprite=Levels[currentLevel - 1].fruitTypes[0].gameObject.GetComponent<Image>().sprite;
 			Fruits1.transform.GetChild(0).GetComponent<Text>().text=Levels[currentLevel-1].minFruitstoCollect[0].ToString();
-			GameObject Fruits12 = PopupPanel.transform.GetChild(4).gameObject;
-			Fruits12.transform.GetChild(1).GetComponent<Image>().sprite=Levels[currentLevel - 1].fruitTypes[1].gameObject.GetComponent<Image>().sprite;
-			Fruits12.transform.GetChild(0).GetComponent<Text>().text=Levels[currentLevel-1].minFruitstoCollect[1].ToString();
-			GameObject Fruits13 = PopupPanel.transform.GetChild(5).gameObject;
-			Fruits13.transform.GetChild(1).GetComponent<Image>().sprite=Levels[currentLevel - 1].fruitTypes[2].gameObject.GetComponent<Image>().sprite;
-			Fruits13.transform.GetChild(0).GetComponent<Text>().text=Levels[currentLevel-1].minFruitstoCollect[2].ToString();
-			GameObject Fruits14 = PopupPanel.transform.GetChild(6).gameObject;
-			Fruits14.transform.GetChild(1).GetComponent<Image>().sprite=Levels[currentLevel - 1].fruitTypes[3].gameObject.GetComponent<Image>().sprite;
-			Fruits14.transform.GetChild(0).GetComponent<Text>().text=Levels[currentLevel-1].minFruitstoCollect[3].ToString();
+			GameObject Fruits2 = PopupPanel.transform.GetChild(4).gameObject;
+			Fruits2.transform.GetChild(1).GetComponent<Image>().sprite=Levels[currentLevel - 1].fruitTypes[1].gameObject.GetComponent<Image>().sprite;
+			Fruits2.transform.GetChild(0).GetComponent<Text>().text=Levels[currentLevel-1].minFruitstoCollect[1].ToString();
+			GameObject Fruits3 = PopupPanel.transform.GetChild(5).gameObject;
+			Fruits3.transform.GetChild(1).GetComponent<Image>().sprite=Levels[currentLevel - 1].fruitTypes[2].gameObject.GetComponent<Image>().sprite;
+			Fruits3.transform.GetChild(0).GetComponent<Text>().text=Levels[currentLevel-1].minFruitstoCollect[2].ToString();
+			GameObject Fruits4 = PopupPanel.transform.GetChild(6).gameObject;
+			Fruits4.transform.GetChild(1).GetComponent<Image>().sprite=Levels[currentLevel - 1].fruitTypes[3].gameObject.GetComponent<Image>().sprite;
+			Fruits4.transform.GetChild(0).GetComponent<Text>().text=Levels[currentLevel-1].minFruitstoCollect[3].ToString();
 			if(Levels[currentLevel-1].isWinterLevel == true){
 				PlayerPrefs.SetInt("IsWinterLevel",1);
 			}
