@@ -108,10 +108,10 @@ public class MenuScript : MonoBehaviour
         // remainder. For example, 250 coins becomes 50 coins and +2 diamonds.
         if (ObscuredPrefs.GetInt("GameTotalCoins") >= 100)
         {
-            int p = ObscuredPrefs.GetInt("GameTotalDiamonds");
-            p += ObscuredPrefs.GetInt("GameTotalCoins") / 100;
+            int diamonds = ObscuredPrefs.GetInt("GameTotalDiamonds");
+            diamonds += ObscuredPrefs.GetInt("GameTotalCoins") / 100;
             ObscuredPrefs.SetInt("GameTotalCoins", ObscuredPrefs.GetInt("GameTotalCoins") % 100);
-            ObscuredPrefs.SetInt("GameTotalDiamonds", p);
+            ObscuredPrefs.SetInt("GameTotalDiamonds", diamonds);
         }
         // Runs after the currency adjustments above so the coin and diamond labels show the
         // converted values.
@@ -144,7 +144,6 @@ public class MenuScript : MonoBehaviour
             Maps.Add(viewportContent.transform.GetChild(i).gameObject);
 
         }
-        Maps.ToArray();
         // Walks the pages in reverse, so the bottom page, the last child, supplies the first level
         // buttons. Level numbering therefore runs from the bottom of the map upward.
         for (int i = Maps.Count - 1; i >= 0; i--)
@@ -159,7 +158,6 @@ public class MenuScript : MonoBehaviour
                 MapButtons.Add(Maps[i].transform.GetChild(j).gameObject);
             }
         }
-        MapButtons.ToArray();
         // TotalLevels is the number of level buttons found here, so adding or removing buttons in
         // the map prefab changes it.
         PlayerPrefs.SetInt("TotalLevels", MapButtons.Count);
