@@ -555,7 +555,7 @@ public class CharacterController_Own : MonoBehaviour
                 anim.Play("Losing");
                 rb.velocity = Vector3.zero;
                 StopRunning = true;
-                StartCoroutine(WaitTillAnimComplete2());
+                StartCoroutine(WaitTillLostAnimComplete());
             }
         }
     }
@@ -676,7 +676,7 @@ public class CharacterController_Own : MonoBehaviour
     /// This mirrors the win popup for a loss. Here child 2 of each fruit slot is shown when the
     /// quota was missed, the reverse of the win and pause panels.
     /// </summary>
-    IEnumerator WaitTillAnimComplete2()
+    IEnumerator WaitTillLostAnimComplete()
     {
         yield return new WaitForSeconds(2);
         Time.timeScale = 0;
