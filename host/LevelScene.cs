@@ -19,7 +19,7 @@ public static partial class Scenes
         GameObject Road(string name)
         {
             var road = new GameObject(name);
-            Lanes3(road, 0, RoadLength);
+            LaneTriggers(road, 0, RoadLength);
             var points = new GameObject("SpawnPoints");
             points.transform.SetParent(road.transform);
             foreach (float z in new[] { 1.5f, 3.6f, 5.7f })
@@ -37,7 +37,7 @@ public static partial class Scenes
     }
 
     /// <summary>Lane triggers at x -0.45, 0, 0.45 from z start for length.</summary>
-    static void Lanes3(GameObject parent, float start, float length)
+    static void LaneTriggers(GameObject parent, float start, float length)
     {
         for (int i = 0; i < 3; i++)
             Box(LaneNames[i], parent, "Untagged", new Vector3(Lanes[i], 0, start), new Vector3(0, 0.5f, length / 2), new Vector3(0.1f, 1, length));
@@ -91,7 +91,7 @@ public static partial class Scenes
         player.ButtonPress = new AudioClip("button");
 
         var start = new GameObject("StartArea");
-        Lanes3(start, -5, 18.45f);
+        LaneTriggers(start, -5, 18.45f);
         Box("GameStarter", start, "GameStarter", new Vector3(0, 0, 1), new Vector3(0, 0.5f, 0), new Vector3(2, 1, 0.2f));
 
         var controllerObject = new GameObject("LevelController");

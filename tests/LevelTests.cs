@@ -53,7 +53,7 @@ public class LevelTests : Play
     static string Slots(string prefix) => string.Concat(Enumerable.Range(1, 4).Select(i => GameHost.Show(prefix + i)));
 
     [Fact]
-    public void L1_BuildLaysRoadsAndPutsEveryItemOnASpawnPoint()
+    public void BuildLaysRoadsAndPutsEveryItemOnASpawnPoint()
     {
         PlayerPrefs.SetInt("AddedTimeTotal", 5);
         for (int seed = 1; seed <= 6; seed++)
@@ -76,7 +76,7 @@ public class LevelTests : Play
     }
 
     [Fact]
-    public void L2_CountdownEndsTheRunThenContinueOrTheLostPopup()
+    public void CountdownEndsTheRunThenContinueOrTheLostPopup()
     {
         Choose(6);
         Assert.Equal("0:08", Level.LevelTimeText.text);
@@ -101,7 +101,7 @@ public class LevelTests : Play
     }
 
     [Fact]
-    public void L3_RetryAndMainMenuSpendALife()
+    public void RetryAndMainMenuSpendALife()
     {
         Lose();
         GameHost.Click("Retry");
@@ -117,7 +117,7 @@ public class LevelTests : Play
     }
 
     [Fact]
-    public void L4_NextAfterAWinBanksCoinsAndOpensTheNextLevel()
+    public void NextAfterAWinBanksCoinsAndOpensTheNextLevel()
     {
         Choose(1);
         RunUntil(() => Active("VictoryPopup"));
@@ -139,7 +139,7 @@ public class LevelTests : Play
     }
 
     [Fact]
-    public void P1_StartReadsSavedSettingsAndStartsRunningAndAmbientSound()
+    public void StartReadsSavedSettingsAndStartsRunningAndAmbientSound()
     {
         ObscuredPrefs.SetInt("GraphicsQuality", 3);
         ObscuredPrefs.SetInt("GameTotalCoins", 77);
@@ -160,7 +160,7 @@ public class LevelTests : Play
     }
 
     [Fact]
-    public void P2_KeysAndButtonsJumpSlideAndChangeLane()
+    public void KeysAndButtonsJumpSlideAndChangeLane()
     {
         Enter(1, 1);
         GameHost.Wait(0.6f);
@@ -185,7 +185,7 @@ public class LevelTests : Play
     }
 
     [Fact]
-    public void P2_AJumpClearsALogAndASlidePassesUnderABarrier()
+    public void AJumpClearsALogAndASlidePassesUnderABarrier()
     {
         Enter(2, 5);
         GameHost.Wait(0.6f);
@@ -201,7 +201,7 @@ public class LevelTests : Play
     }
 
     [Fact]
-    public void P3_CollectedFruitsAndCoinsAreCountedHiddenAndShown()
+    public void CollectedFruitsAndCoinsAreCountedHiddenAndShown()
     {
         Enter(2, 2);
         RunUntil(() => Active("LostPopup"));
@@ -218,7 +218,7 @@ public class LevelTests : Play
     }
 
     [Fact]
-    public void P4_HitsVibrateCostTwoSecondsAndRespawnBeforeTheObstacle()
+    public void HitsVibrateCostTwoSecondsAndRespawnBeforeTheObstacle()
     {
         Enter(2, 4);
         GameObject block = Tagged("Obstacles")[0];
@@ -244,7 +244,7 @@ public class LevelTests : Play
     }
 
     [Fact]
-    public void P5_FinishWinsWithEveryMinimumElseLoses()
+    public void FinishWinsWithEveryMinimumElseLoses()
     {
         Choose(1);
         RunUntil(() => Runner.StopRunning && At.z > 30);
@@ -266,7 +266,7 @@ public class LevelTests : Play
     }
 
     [Fact]
-    public void P6_PauseFreezesContinueRunsExitCostsALifeWithoutBanking()
+    public void PauseFreezesContinueRunsExitCostsALifeWithoutBanking()
     {
         Enter(2, 2);
         RunUntil(() => Runner.CollectedCoins > 0);
@@ -285,7 +285,7 @@ public class LevelTests : Play
     }
 
     [Fact]
-    public void P7_ExitAfterAResultBanksTheCoins()
+    public void ExitAfterAResultBanksTheCoins()
     {
         Choose(1);
         RunUntil(() => Active("VictoryPopup"));

@@ -17,7 +17,7 @@ public class MenuTests : Play
     static int Opened() => Regex.Matches(GameHost.Show("Content"), @"\[opened\]").Count;
 
     [Fact]
-    public void M1_FirstStartSeedsOnceAndShowsOnboarding()
+    public void FirstStartSeedsOnceAndShowsOnboarding()
     {
         Assert.True(Active("OnBoarding"));
         Assert.Equal(5, EnergySuiteManager.GetAmount(TimeValue.Life));
@@ -32,7 +32,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M2_EveryFullHundredCoinsBecomesADiamond()
+    public void EveryFullHundredCoinsBecomesADiamond()
     {
         ObscuredPrefs.SetInt("GameTotalCoins", 250);
         ObscuredPrefs.SetInt("GameTotalDiamonds", 3);
@@ -42,7 +42,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M3_MapOpensLevelsUpToTheNextAndScrollsToTheCurrentOne()
+    public void MapOpensLevelsUpToTheNextAndScrollsToTheCurrentOne()
     {
         Assert.Matches(@"MapPage\(Clone\) \[map-2\]\s+Level \[locked\]\s+Text ""4"" \(hidden\)", GameHost.Show("Content"));
         Assert.Matches(@"MapPage \[map-1\]\s+Level \[opened\]\s+Text ""1""\s+Level \[locked\]", GameHost.Show("Content"));
@@ -57,7 +57,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M4_SavedStateIsShown()
+    public void SavedStateIsShown()
     {
         ObscuredPrefs.SetInt("SelectedImage", 2);
         ObscuredPrefs.SetString("CurrentName", "Zed");
@@ -82,7 +82,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M5_OpenLevelShowsItsGoalsTheNextOneTheUnlockPopup()
+    public void OpenLevelShowsItsGoalsTheNextOneTheUnlockPopup()
     {
         PlayerPrefs.SetInt("LevelsCompleted", 2);
         PlayerPrefs.SetInt("AddedTimeTotal", 35);
@@ -99,7 +99,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M6_UnlockSpendsFiveDiamondsOnlyWithFive()
+    public void UnlockSpendsFiveDiamondsOnlyWithFive()
     {
         GameHost.Click("2");
         GameHost.Click("Unlock");
@@ -112,7 +112,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M7_PlayLoadsTheLevelSceneOnlyWithALife()
+    public void PlayLoadsTheLevelSceneOnlyWithALife()
     {
         EnergySuiteManager.Use(TimeValue.Life, 5);
         GameHost.Click("1");
@@ -128,7 +128,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M8_ContinueTradesADiamondForALifeBelowFive()
+    public void ContinueTradesADiamondForALifeBelowFive()
     {
         GameHost.Click("Lives");
         Assert.False(Active("LivesPopup") || Active("HealthTimer"));
@@ -142,7 +142,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M9_BuyButtonsWorkFromTheirPriceAndAddTheirTime()
+    public void BuyButtonsWorkFromTheirPriceAndAddTheirTime()
     {
         GameHost.Click("AccessoriesBtn");
         MenuScript menu = Menu;
@@ -169,7 +169,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M10_PaidItemsComeOnlyWithAPayment()
+    public void PaidItemsComeOnlyWithAPayment()
     {
         GameHost.Click("StoreBtn");
         GameHost.Click("StoreGlasses");
@@ -191,7 +191,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M11_TabsSwapBlueAndYellow()
+    public void TabsSwapBlueAndYellow()
     {
         GameHost.Click("StoreBtn");
         GameHost.Click("StoreDiamondTab");
@@ -207,7 +207,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M12_SettingsApplySavesTheChoicesAndKeepsTheUntouched()
+    public void SettingsApplySavesTheChoicesAndKeepsTheUntouched()
     {
         GameHost.Click("SettingsBtn");
         GameHost.Slide("MusicVolume", 0.25f);
@@ -236,7 +236,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M13_ProfileApplySavesPhotoAndNameAndKeepsTheSavedPhoto()
+    public void ProfileApplySavesPhotoAndNameAndKeepsTheSavedPhoto()
     {
         GameHost.Click("ProfileBtn");
         GameHost.Click("Photo3");
@@ -253,7 +253,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M14_EscapeClosesPanelsOrOpensTheExitPopup()
+    public void EscapeClosesPanelsOrOpensTheExitPopup()
     {
         GameHost.Click("SettingsBtn");
         GameHost.Key("Escape");
@@ -263,7 +263,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M14_ExitEndsTheProgram()
+    public void ExitEndsTheProgram()
     {
         var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\"") { RedirectStandardInput = true, RedirectStandardOutput = true };
         using Process host = Process.Start(start);
