@@ -207,14 +207,14 @@ public class LevelController : MonoBehaviour {
 				// set's first three points. With 2, two of those three points are filled and the
 				// randomly chosen one is left open.
 				int RandomforDoubleJump = UnityEngine.Random.Range(1,3);
-				int RandomSets = UnityEngine.Random.Range(spawnsets[j],spawnsets[j]+3);
+				int RandomSpawnPoint = UnityEngine.Random.Range(spawnsets[j],spawnsets[j]+3);
 				GameObject ObstacleInstance = new GameObject();
 				for(int k=spawnsets[j];k<spawnsets[j]+3;k++){
 					if(RandomforDoubleJump == 1){
 						ObstacleInstance = Instantiate(ObstacleListArray[count]);
-						ObstacleInstance.transform.position = spawnPointArray[RandomSets].transform.position;
+						ObstacleInstance.transform.position = spawnPointArray[RandomSpawnPoint].transform.position;
 						ObstacleInstance.transform.position = new Vector3(ObstacleInstance.transform.position.x,0.57f,ObstacleInstance.transform.position.z);
-						Spawnlist[RandomSets] = 1;
+						Spawnlist[RandomSpawnPoint] = 1;
 						count++;
 						if(count+1 > ObstacleListArray.Length){
 							break;
@@ -222,7 +222,7 @@ public class LevelController : MonoBehaviour {
 						break;
 					}
 					else{
-						if(k != RandomSets){
+						if(k != RandomSpawnPoint){
 							ObstacleInstance = Instantiate(ObstacleListArray[count]);
 							ObstacleInstance.transform.position = spawnPointArray[k].transform.position;
 							ObstacleInstance.transform.position = new Vector3(ObstacleInstance.transform.position.x,0.57f,ObstacleInstance.transform.position.z);

@@ -225,9 +225,9 @@ public class LevelController_Backup : MonoBehaviour
             }
             
 
-            int val = levelData.Levels[PlayerPrefs.GetInt("Currentlevel") - 1].ObstacleTypes.Length;
+            int obstacleTypeCount = levelData.Levels[PlayerPrefs.GetInt("Currentlevel") - 1].ObstacleTypes.Length;
 
-            int rand = Random.Range(0, val);
+            int rand = Random.Range(0, obstacleTypeCount);
             // An "UnderObstacles" piece goes on the middle point (i + 1) at a fixed height of
             // 0.57, and that point is flagged taken.
             if (levelData.Levels[PlayerPrefs.GetInt("Currentlevel") - 1].ObstacleTypes[rand].gameObject.tag == "UnderObstacles")
@@ -255,7 +255,7 @@ public class LevelController_Backup : MonoBehaviour
                         int rand1 = 0;
                         do
                         {
-                            rand1 = Random.Range(0, val);
+                            rand1 = Random.Range(0, obstacleTypeCount);
                             if (levelData.Levels[PlayerPrefs.GetInt("Currentlevel") - 1].ObstacleTypes[rand1].gameObject.tag == "Obstacles")
                             {
                                 break;
@@ -266,7 +266,7 @@ public class LevelController_Backup : MonoBehaviour
                         // type has that tag, both loops stop after one draw of any type.
                         do
                         {
-                            rand1 = Random.Range(0, val);
+                            rand1 = Random.Range(0, obstacleTypeCount);
                         } while (hasObstacles && levelData.Levels[PlayerPrefs.GetInt("Currentlevel") - 1].ObstacleTypes[rand1].gameObject.tag != "Obstacles");
                         
                         ObstacleInstance = Instantiate(levelData.Levels[PlayerPrefs.GetInt("Currentlevel") - 1].ObstacleTypes[rand1]);
