@@ -6,7 +6,7 @@ using Xunit;
 public class LocalizationTests
 {
     [Fact]
-    public void R1_NamesListsEachStringFieldInOrderMadeFromItsOwnKey()
+    public void NamesListsEachStringFieldInOrderMadeFromItsOwnKey()
     {
         FieldInfo[] fields = typeof(R3.strings).GetFields().Where(f => f.FieldType == typeof(ISIString)).ToArray();
         Assert.Equal(56, fields.Length);
