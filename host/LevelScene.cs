@@ -111,7 +111,7 @@ public static partial class Scenes
         player.CoinUI = Ui("CoinSlot", hud);
         Label("Text", player.CoinUI, "0");
         GameObject[] hudSlots = Slots("Fruit", hud);
-        (player.Fruit1UI, player.Fruit2UI, player.Fruit3UI, player.Fruit4UI) = (hudSlots[0], hudSlots[1], hudSlots[2], hudSlots[3]);
+        (player.Fruit1UI, player.Fruit2UI, player.Fruit3UI, player.Fruit4UI) = Four(hudSlots);
         (level.fruit1Image, level.fruit2Image, level.fruit3Image, level.fruit4Image) = Four(Images(hudSlots));
         Text[] texts = hudSlots.Select(s => s.transform.GetChild(0).GetComponent<Text>()).ToArray();
         (level.fruit1Text, level.fruit2Text, level.fruit3text, level.fruit4Text) = Four(texts);
@@ -123,7 +123,7 @@ public static partial class Scenes
         Btn("Right", hud, "Right", player.Right);
 
         GameObject[] pauseSlots = Slots("PauseFruit", player.PauseMenu);
-        (player.Fruit1Pause, player.Fruit2Pause, player.Fruit3Pause, player.Fruit4Pause) = (pauseSlots[0], pauseSlots[1], pauseSlots[2], pauseSlots[3]);
+        (player.Fruit1Pause, player.Fruit2Pause, player.Fruit3Pause, player.Fruit4Pause) = Four(pauseSlots);
         (level.PauseFruit1Image, level.PauseFruit2Image, level.PauseFruit3Image, level.PauseFruit4Image) = Four(Images(pauseSlots));
         Btn("Continue", player.PauseMenu, "Continue", player.PauseMenu_ContinueClicked, Close(player.PauseMenu));
         Btn("Exit", player.PauseMenu, "Exit", player.ExitClicked_PauseMenu);
@@ -134,7 +134,7 @@ public static partial class Scenes
         player.VictoryPopup = Ui("VictoryPopup", canvas, false);
         player.VictoryStars = Enumerable.Range(1, 3).Select(i => Picture("Star" + i, player.VictoryPopup, "star", false).gameObject).ToArray();
         GameObject[] winSlots = Slots("WinFruit", player.VictoryPopup);
-        (player.Fruit1Win, player.Fruit2Win, player.Fruit3Win, player.Fruit4Win) = (winSlots[0], winSlots[1], winSlots[2], winSlots[3]);
+        (player.Fruit1Win, player.Fruit2Win, player.Fruit3Win, player.Fruit4Win) = Four(winSlots);
         (level.WinFruit1Image, level.WinFruit2Image, level.WinFruit3Image, level.WinFruit4Image) = Four(Images(winSlots));
         level.PlayNextLevelBtn = Btn("Next", player.VictoryPopup, "Next", player.VictoryPopup_NextClicked, plugin.SetLevelDetails_NextClicked, Open(target), Close(player.VictoryPopup));
         // The goal popup covers the victory popup, which can be tapped again once it closes.
@@ -143,7 +143,7 @@ public static partial class Scenes
 
         player.LostPopup = level.LostPopup = Ui("LostPopup", canvas, false);
         GameObject[] lostSlots = Slots("LostFruit", player.LostPopup);
-        (player.Fruit1Lost, player.Fruit2Lost, player.Fruit3Lost, player.Fruit4Lost) = (lostSlots[0], lostSlots[1], lostSlots[2], lostSlots[3]);
+        (player.Fruit1Lost, player.Fruit2Lost, player.Fruit3Lost, player.Fruit4Lost) = Four(lostSlots);
         (level.LostFruit1Image, level.LostFruit2Image, level.LostFruit3Image, level.LostFruit4Image) = Four(Images(lostSlots));
         Btn("Retry", player.LostPopup, "Retry", level.RetryClicked);
         Btn("MainMenu", player.LostPopup, "Main menu", level.GotoMainMenu);
