@@ -215,6 +215,7 @@ public class LevelController_Backup : MonoBehaviour
 
         ShuffleArray(ObstacleListArray);
 
+        bool hasObstacles = System.Array.Exists(levelData.Levels[PlayerPrefs.GetInt("Currentlevel") - 1].ObstacleTypes, o => o.gameObject.tag == "Obstacles");
       // Spawn points are handled in groups of 9, and each group gets one obstacle set. Even when
       // fewer than 9 points remain, the group still reads indices i, i + 1 and i + 2.
       for(int i=0;i<spawnPointArray.Length;i+=9)
@@ -243,7 +244,6 @@ public class LevelController_Backup : MonoBehaviour
                 // randomObs stays empty so the lane can be passed.
                 int randomObs = Random.Range(i, i + 3);
                 GameObject ObstacleInstance = new GameObject();
-                bool hasObstacles = System.Array.Exists(levelData.Levels[PlayerPrefs.GetInt("Currentlevel") - 1].ObstacleTypes, o => o.gameObject.tag == "Obstacles");
                 for (int a = i; a < i + 3; a++)
                 {
                     if (a == randomObs)
